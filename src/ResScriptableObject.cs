@@ -27,6 +27,10 @@ public class ResScriptableObject : ResObject {
         return null;
     }
 
+    public T GetScriptableObject<T>() where T : ScriptableObject {
+        return mScriptableObject as T;
+    }
+
     protected override bool OnInit() {
         bool result = base.OnInit();
 

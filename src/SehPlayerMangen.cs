@@ -1,3 +1,4 @@
+global using ZaltarioPlayerMangen = SehPlayerMangen;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -185,6 +185,7 @@ public class UIManage {
     /// <returns></returns>
     public T Get<T>(string _uiName) {
         T uiBase = default(T);
+        if (GetPanel(_uiName) is T panel) uiBase = panel;
 
         return uiBase;
     }

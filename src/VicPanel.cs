@@ -155,9 +155,9 @@ public class VicPanel : UIBase
                 // index nothing is unlocked.
                 PlayerData.Instance.pLevel++;   //增加关卡
 
-                if (PlayerData.Instance.pLevel < PlayerData.Instance.LevelLock.Count)
+                if (PlayerData.Instance.pLevel - 1 < PlayerData.Instance.LevelLock.Count)
                 {
-                    PlayerData.Instance.setLevelUnLock(PlayerData.Instance.pLevel); //解锁新关卡
+                    PlayerData.Instance.setLevelUnLock(PlayerData.Instance.pLevel - 1); //解锁新关卡
                 }
 
                 winPanel.SetActive(true);
