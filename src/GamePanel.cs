@@ -142,6 +142,7 @@ public class GamePanel : UIBase
     /// </summary>
     IEnumerator IEStartAnim()
     {
+        StartChallengeTimer = false;
         PlayerTimerTxt.text = "0";
         Camera camera = CameraManger.Instance.pCamera;
         camera.transform.parent.position = new Vector3(0, 3.2f, -15.87f);
