@@ -73,9 +73,16 @@ namespace UnityEngine
     {
         string state;
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        // The stand-in's controller: its state names. When set, a state not in it is not entered, as in Unity.
+        public string[] states;
         // Both set the current state at once: there is no blending.
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => state = stateName;
-        public void CrossFade(string stateName, float normalizedTransitionDuration) => state = stateName;
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => GoTo(stateName);
+        public void CrossFade(string stateName, float normalizedTransitionDuration) => GoTo(stateName);
+        void GoTo(string stateName)
+        {
+            if (states != null && Array.IndexOf(states, stateName) < 0) Debug.LogWarning("Animator.GotoState: State could not be found: " + stateName);
+            else state = stateName;
+        }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(state);
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out var b) && b;
