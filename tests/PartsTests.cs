@@ -5,12 +5,17 @@ using Xunit;
 // The components that screens don't reach by themselves, set up as a prefab would carry them.
 public class PartsTests
 {
-    static Animator AnimatedBody(out Rigidbody body)
+    // PlayerAI on a fresh object with the body and animator it drives.
+    static PlayerAI NewPlayerAi(out Rigidbody body, out Animator animator)
     {
+        Host.Fresh();
         GameObject go = new GameObject("Runner");
         body = go.AddComponent<Rigidbody>();
         go.AddComponent<BoxCollider>();
-        return go.AddComponent<Animator>();
+        animator = go.AddComponent<Animator>();
+        PlayerAI ai = go.AddComponent<PlayerAI>();
+        Host.Frames(1);
+        return ai;
     }
 
     static GameObject Zone(string tag)
@@ -24,10 +29,7 @@ public class PartsTests
     [Fact]
     public void PlayerAiJumpsOnJAndStepsFasterOnAOrNotOnD()
     {
-        Host.Fresh();
-        Animator animator = AnimatedBody(out Rigidbody body);
-        PlayerAI ai = body.gameObject.AddComponent<PlayerAI>();
-        Host.Frames(1);
+        PlayerAI ai = NewPlayerAi(out Rigidbody body, out Animator animator);
         float step = ai.Speed * Host.Frame;
         float z = ai.transform.position.z;
         Host.Frames(1);
@@ -51,10 +53,7 @@ public class PartsTests
     [Fact]
     public void PlayerAiZonesSetItsSpeedDirectionAndLift()
     {
-        Host.Fresh();
-        Animator animator = AnimatedBody(out Rigidbody body);
-        PlayerAI ai = body.gameObject.AddComponent<PlayerAI>();
-        Host.Frames(1);
+        PlayerAI ai = NewPlayerAi(out Rigidbody body, out Animator animator);
         Transform t = ai.transform;
         void Enter(string tag) => EngineLoop.Contact(ai.gameObject, Zone(tag), "OnTriggerEnter");
         float Step()

@@ -69,6 +69,7 @@ public class RaceTests
             Assert.True(runner.transform.GetChild(0).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Run"));
             Assert.True(runner.GetComponent<Rigidbody>().velocity.x > 0);
         }
+        Assert.Equal(Host.Player.transform.position + new Vector3(3, 3.2f, -15.87f), CameraManger.Instance.transform.position);
         Host.Wait(1);
         Assert.Equal(60, camera.fieldOfView);
     }

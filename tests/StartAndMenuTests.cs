@@ -68,6 +68,7 @@ public class StartAndMenuTests
         Assert.Equal(0, PlayerData.Instance.pSound);
         Assert.False(PlayerData.Instance.pMusic);
         Assert.False(Host.Playing("bgm"));
+        Assert.False(Host.Playing("Button1"));
 
         Host.Fresh(dir);
         Host.Start();
