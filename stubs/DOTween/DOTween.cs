@@ -17,10 +17,6 @@ namespace DG.Tweening
         internal Action<float> apply;              // eased progress 0..1
         internal Action finish;                    // sets the final value exactly
 
-        public void Kill() => killed = true;
-        public bool IsActive() => !killed && !complete;
-        public bool IsComplete() => complete;
-
         // Ease OutQuad.
         internal void Update(float dt)
         {

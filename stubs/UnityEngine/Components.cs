@@ -49,7 +49,6 @@ namespace UnityEngine
         internal float played;
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
-        public float volume { get; set; } = 1;
         public bool isPlaying { get; private set; }
         public void Play() { played = 0; isPlaying = clip != null; }
         public void Stop() { isPlaying = false; played = 0; }
@@ -107,7 +106,6 @@ namespace UnityEngine
         Dictionary<string, float> floats = new Dictionary<string, float>();
         Dictionary<string, Color> colors = new Dictionary<string, Color>();
         public Material() { }
-        public Material(Material source) { name = source.name; CopyPropertiesFromMaterial(source); }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public void SetFloat(string name, float value) => floats[name] = value;
         public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0;
@@ -131,11 +129,9 @@ namespace UnityEngine
     public class RenderTexture : Texture
     {
         bool created;
-        public int depth { get; set; }
-        public RenderTextureFormat format { get; set; }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
         {
-            this.width = width; this.height = height; this.depth = depth; this.format = format;
+            this.width = width; this.height = height;
         }
         public bool Create() => created = width > 0 && height > 0;
         public void Release() => created = false;

@@ -197,7 +197,6 @@ namespace UnityEngine
     {
         internal bool awoken, started, enableSent;
         public Coroutine StartCoroutine(IEnumerator routine) => Scene.StartCoroutine(this, routine);
-        public void StopAllCoroutines() => Scene.StopCoroutines(this);
     }
 
     public class YieldInstruction { }
@@ -220,15 +219,14 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal static float mDeltaTime, mUnscaledDeltaTime;
+        internal static float mDeltaTime;
         internal static double mTime;
         internal static bool inFixedUpdate;
         public static float deltaTime => inFixedUpdate ? fixedDeltaTime : mDeltaTime;
-        public static float unscaledDeltaTime => mUnscaledDeltaTime;
         public static float time => (float)mTime;
         public static float timeScale { get; set; } = 1;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        internal static void Reset() { mDeltaTime = mUnscaledDeltaTime = 0; mTime = 0; inFixedUpdate = false; timeScale = 1; fixedDeltaTime = 0.02f; }
+        internal static void Reset() { mDeltaTime = 0; mTime = 0; inFixedUpdate = false; timeScale = 1; fixedDeltaTime = 0.02f; }
     }
 
     public static class Input

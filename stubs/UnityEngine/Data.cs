@@ -37,16 +37,6 @@ namespace UnityEngine
 
         public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetString(string key, string value) => Data[key] = value ?? "";
-        public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static void SetInt(string key, int value) => Data[key] = value;
-        public static bool HasKey(string key) => Data.ContainsKey(key);
-        // Also removes the file at once.
-        public static void DeleteAll()
-        {
-            data = new Dictionary<string, object>();
-            var file = FilePath;
-            if (File.Exists(file)) File.Delete(file);
-        }
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);

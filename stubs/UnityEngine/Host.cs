@@ -19,7 +19,6 @@ namespace UnityEngine
             Input.keys.Clear(); Input.keys.UnionWith(Input.pendingKeys); Input.pendingKeys.Clear();
             Input.buttons.Clear(); Input.buttons.UnionWith(Input.pendingButtons); Input.pendingButtons.Clear();
             float scaled = dt * Time.timeScale;
-            Time.mUnscaledDeltaTime = dt;
             Scene.RunPendingStarts();
             fixedAccumulator += scaled;
             while (Time.fixedDeltaTime > 0 && fixedAccumulator >= Time.fixedDeltaTime)

@@ -160,9 +160,8 @@ namespace UnityEngine
     public static class Random
     {
         static readonly System.Random rng = new System.Random();
-        // max exclusive for ints, inclusive for floats, as in Unity.
+        // max exclusive, as in Unity.
         public static int Range(int min, int max) => min >= max ? min : rng.Next(min, max);
-        public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
     }
 
     public static class Debug
@@ -194,7 +193,6 @@ namespace UnityEngine
     {
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
-        public int fingerId { get; set; }
     }
 
     public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }

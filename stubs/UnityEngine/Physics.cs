@@ -35,9 +35,8 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
-        public float mass { get; set; } = 1;
-        // Force mode: one fixed step's worth of force/mass, applied at once.
-        public void AddForce(Vector3 force) => velocity += force / mass * Time.fixedDeltaTime;
+        // Force mode on a mass of 1: one fixed step's worth of force, applied at once.
+        public void AddForce(Vector3 force) => velocity += force * Time.fixedDeltaTime;
     }
 
     public class Collision

@@ -14,7 +14,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone => true;
-        public float progress => 1;
     }
 
     // Loading is synchronous: the request is done when made.
