@@ -11,7 +11,6 @@ namespace UnityEngine
         static int nextId;
         internal readonly int id = ++nextId;
         internal bool destroyed;
-        internal bool dontDestroyOnLoad;
         string mName = "";
 
         public virtual string name { get => mName; set => mName = value; }
@@ -38,8 +37,8 @@ namespace UnityEngine
         }
         public static void Destroy(Object obj) => Scene.ScheduleDestroy(obj, 0);
         public static void Destroy(Object obj, float t) => Scene.ScheduleDestroy(obj, t);
-        // There are no scene loads: only a flag.
-        public static void DontDestroyOnLoad(Object target) { if (target is Component c) target = c.gameObject; if (target) target.dontDestroyOnLoad = true; }
+        // There are no scene loads, so every object already stays.
+        public static void DontDestroyOnLoad(Object target) { }
     }
 
     public sealed class GameObject : Object
