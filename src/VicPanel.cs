@@ -151,9 +151,12 @@ public class VicPanel : UIBase
             if (index == 1)
             {
                 this.Show();
-                // pLevel is raised before unlocking, so the next level is unlocked; past the last
-                // index nothing is unlocked.
-                PlayerData.Instance.pLevel++;   //增加关卡
+                // pLevel is raised before unlocking, so the next level is unlocked; the last
+                // level stays the current one.
+                if (PlayerData.Instance.pLevel < PlayerData.Instance.LevelLock.Count)
+                {
+                    PlayerData.Instance.pLevel++;   //增加关卡
+                }
 
                 if (PlayerData.Instance.pLevel - 1 < PlayerData.Instance.LevelLock.Count)
                 {

@@ -215,6 +215,17 @@ public class RaceTests
         Assert.True(Host.Shown("MainPanel"));
         Assert.False(Host.Shown("VicPanel"));
         Assert.DoesNotContain(EngineLoop.Roots, r => r.activeSelf && (r.name.StartsWith("Level") || r.GetComponent<DisRecord>() != null));
+
+        // Winning the last level keeps it the current one, and Next starts it again.
+        PlayerData.Instance.pLevel = 10;
+        Host.Click("BtnStart");
+        Host.Wait(2.3f);
+        Finish(Host.Player);
+        Finish(Host.Player);
+        Assert.Equal(10, PlayerData.Instance.pLevel);
+        Host.Click("BtnNext");
+        Assert.True(Host.Level(10).activeSelf);
+        Assert.Equal(10, PlayerData.Instance.pLevel);
     }
 
     [Fact]
