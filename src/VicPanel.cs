@@ -133,6 +133,7 @@ public class VicPanel : UIBase
                 // ChallengeLevel is 1-based, so 1 is subtracted for the arrays. In this mode the
                 // panel never calls Show and pays no reward.
                 PlayerData.Instance.PlayerTime[ZaltarioPlayerMangen.Instance.ChallengeLevel - 1] = Challenge;
+                PlayerData.Instance.Save();
                 ChallengeObj.SetActive(true);
                 GoObj.SetActive(false);
 

@@ -88,6 +88,8 @@ public class ChallengeTests
         Assert.Equal(time.ToString(), Host.Text("VicPanel", "BG/Challenge/PlayerTime/Text"));
         Assert.Equal(0, PlayerData.Instance.CoinNum);
         Assert.Equal(1, PlayerData.Instance.pLevel);
+        Host.Fresh(System.Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH"));
+        Assert.Equal(time, PlayerData.Instance.PlayerTime[0]);
     }
 
     [Fact]
