@@ -33,13 +33,14 @@ while ((line = Console.ReadLine()) != null)
                 Console.WriteLine(EventSystem.current.Click(words[1]) ? "clicked " + words[1] : "no active object " + words[1]);
                 RunFrames(1);
                 break;
+            // A press is read in Update and acted on in the next frame's FixedUpdate: two frames.
             case "key":
                 EngineLoop.PressKey(Enum.Parse<KeyCode>(words[1], true));
-                RunFrames(1);
+                RunFrames(2);
                 break;
             case "mouse":
                 EngineLoop.PressMouse(0);
-                RunFrames(1);
+                RunFrames(2);
                 break;
             case "trigger":
                 EngineLoop.Contact(Find(words[1]), Find(words[2]), "OnTriggerEnter");
