@@ -222,7 +222,7 @@ public class PlayerAI : MonoBehaviour {
         if (other.tag == "add")
         {
             mSpeed = Speed;
-            this.transform.GetComponent<Rigidbody>().isKinematic = true;
+            this.transform.GetComponent<Rigidbody>().isKinematic = false;
         }
         else if(other.tag == "ClimbDown" || other.tag == "ClimbUp")
         {
@@ -280,13 +280,13 @@ public class PlayerAI : MonoBehaviour {
 
             if (isJump)
             {
-                // For the first JumpTimer seconds, JumpNum is added to upward velocity every
+                // For the first JumpTimer seconds, mJumpNum is added to upward velocity every
                 // frame, then DownNum downward. At 60 fps, 0.25 s is about 15 frames, or about 150
                 // units/s of lift. The result depends on frame rate.
                 mJumpTimer -= Time.deltaTime;
                 if (mJumpTimer >= 0)
                 {
-                    this.transform.GetComponent<Rigidbody>().velocity += Vector3.up * JumpNum;
+                    this.transform.GetComponent<Rigidbody>().velocity += Vector3.up * mJumpNum;
                 }
                 else
                 {

@@ -65,11 +65,16 @@ public class PartsTests
 
         Enter("Sha");
         Assert.Equal(ai.ShaSpeed, Step(), 3);
+        EngineLoop.PressKey(KeyCode.J);
+        Host.Frames(1);
+        Assert.Equal(ai.ShaHightNum, body.velocity.y, 3);
         Enter("shaOut");
         Assert.Equal(ai.Speed, Step(), 3);
         Enter("add");
         Assert.True(body.isKinematic);
         Assert.Equal(ai.addSpeed, Step(), 3);
+        EngineLoop.Contact(ai.gameObject, Zone("add"), "OnTriggerExit");
+        Assert.False(body.isKinematic);
         Enter("Ground");
         Assert.Equal(Vector3.zero, body.velocity);
         Assert.Equal("Run", animator.GetCurrentAnimatorStateInfo(0).ToString());
