@@ -53,9 +53,8 @@ public class PlayerM : MonoBehaviour
                 pStatus = PlayerStatus.Jump;
             }
           
-            // The force is scaled by frame time, so the same key press gives a smaller push at
-            // higher frame rates.
-            mRig.AddForce(Vector3.up * JumpHight * Time.deltaTime);
+            // The force is scaled by the physics step, so the push is the same at any frame rate.
+            mRig.AddForce(Vector3.up * JumpHight * Time.fixedDeltaTime);
         }
       
         PState();

@@ -113,7 +113,7 @@ public class PartsTests
         Assert.Equal(6 * Host.Frame, go.transform.position.x, 4);
         EngineLoop.PressKey(KeyCode.Space);
         Host.Frames(1);
-        Assert.Equal(3000 * Host.Frame * Time.fixedDeltaTime, body.velocity.y, 3);
+        Assert.Equal(3000 * Time.fixedDeltaTime * Time.fixedDeltaTime, body.velocity.y, 3);
         float x = go.transform.position.x;
         EngineLoop.Contact(go, Zone("Hua"), "OnCollisionEnter");
         Host.Frames(1);
