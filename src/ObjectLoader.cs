@@ -93,8 +93,8 @@ public class ObjectLoader
     /// <returns></returns>
     public static Sprite GetSpriteBySpriteHolder(string objPath)
     {
-        // The resource wrapper is destroyed only when a holder is found; the returned sprite is
-        // read from the holder after that.
+        // The resource wrapper is destroyed whether or not a holder is found; the returned sprite
+        // is read from the holder after that.
         ResScriptableObject res = LoadScriptableObject(objPath);
         if(res != null)
         {
@@ -104,6 +104,7 @@ public class ObjectLoader
                 res.Destroy();
                 return sh.pSprite;
             }
+            res.Destroy();
         }
 
         return null;

@@ -644,6 +644,7 @@ public class PlayerMotor : MonoBehaviour
                 {
                     pDirection = correntDirection;
                     SameDir();
+                    _isFang = false;
                     
                 }
                 _isGround = true;

@@ -94,5 +94,8 @@ public class RenderTextureManager : SystemBase {
         }
 
         mRenderTexObjList.Clear();
+
+        GameObject.Destroy(mRenderTextureRoot);
+        mRenderTextureRoot = null;
     }
 }
