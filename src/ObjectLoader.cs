@@ -99,12 +99,11 @@ public class ObjectLoader
         if(res != null)
         {
             SpriteHolder sh = res.GetScriptableObject<SpriteHolder>();
+            res.Destroy();
             if(null != sh)
             {
-                res.Destroy();
                 return sh.pSprite;
             }
-            res.Destroy();
         }
 
         return null;
