@@ -4,7 +4,7 @@ using UnityEngine;
 /// Counts laps through Finish triggers and tracks race progress through tag-tagged checkpoints.
 /// </summary>
 public class PlayerBox : MonoBehaviour {
-    public bool something;
+    public bool isBlocked;
     public int quanNum;
 
     private GamePanel mGamePanel;
@@ -90,7 +90,7 @@ public class PlayerBox : MonoBehaviour {
     /// </summary>
     void OnTriggerStay(Collider other) {
         if (other.gameObject.tag == "Ground"|| other.gameObject.tag == "Wall") {
-            something = true;
+            isBlocked = true;
         }
     }
 
@@ -99,7 +99,7 @@ public class PlayerBox : MonoBehaviour {
     /// </summary>
     void OnTriggerExit(Collider other) {
         if (other.gameObject.tag == "Ground"||other.gameObject.tag=="Wall") {
-            something = false;
+            isBlocked = false;
         }
 
     }

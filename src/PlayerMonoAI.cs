@@ -506,7 +506,7 @@ public class PlayerMonoAI : MonoBehaviour
         _isGround = false;
         _isOnWallGround = false;
         _isOnWall = false;
-        rbox.something = false;
+        rbox.isBlocked = false;
     }
 
     void OnCollisionEnter(Collision other)
@@ -853,7 +853,7 @@ public class PlayerMonoAI : MonoBehaviour
 
     bool DetectionJump2()//检测玩家前面物体
     {
-        return rbox.something;
+        return rbox.isBlocked;
     }
 
     public void WinGame()

@@ -602,7 +602,7 @@ public class PlayerMotor : MonoBehaviour
         _isOnWallGround = false;
         _isOnWall = false;
         // Clears the side contact so the new jump is not taken as still touching the wall.
-        rbox.something = false;
+        rbox.isBlocked = false;
     }
 
     private void OnCollisionEnter(Collision other)
@@ -1014,7 +1014,7 @@ public class PlayerMotor : MonoBehaviour
     //检测左右滑铲物体
     private bool DetectionJump2()
     {
-        return rbox.something;
+        return rbox.isBlocked;
     }
 
     public void WinGame()
