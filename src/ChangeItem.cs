@@ -20,7 +20,7 @@ public class ChangeItem : MonoBehaviour
         CoinNum = transform.Find("CoinNum").gameObject;
         Btn = transform.Find("Btn").GetComponent<UIButton>();
         Btn.OnBindEventClick(Click);
-        RoleImg = transform.Find("Image").GetComponent<Image>(); ;
+        RoleImg = transform.Find("Image").GetComponent<Image>();
         UseTxt = transform.Find("Text").GetComponent<Text>();
     }
 

@@ -148,7 +148,7 @@ public class GamePanel : UIBase
         camera.transform.parent.position = new Vector3(0, 3.2f, -15.87f);
         camera.fieldOfView = 90;
         yield return new WaitForSeconds(1);
-        var tween = DOTween.To(() => camera.fieldOfView, x => camera.fieldOfView = x, 60, 2f);
+        DOTween.To(() => camera.fieldOfView, x => camera.fieldOfView = x, 60, 2f);
         for (int i = 0; i < ImaStartAnim.Length; i++)
         {
             

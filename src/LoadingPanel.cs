@@ -84,9 +84,9 @@ public class LoadingPanel : UIBase
 			{
                 ObjectPool.GetInstance().PrestrainObj();
 
-                GameObject mCameraManger = Object.Instantiate(Resources.Load<GameObject>("UI/CameraManger"));
-                GameObject mCommunication = Object.Instantiate(Resources.Load<GameObject>("UI/UICommunicator"));
-                GameObject mSceneManager = Object.Instantiate(Resources.Load<GameObject>("UI/SceneManager"));
+                Object.Instantiate(Resources.Load<GameObject>("UI/CameraManger"));
+                Object.Instantiate(Resources.Load<GameObject>("UI/UICommunicator"));
+                Object.Instantiate(Resources.Load<GameObject>("UI/SceneManager"));
                 // Brings the target to 100, which lets Update open the main menu.
                 AddFillAmount(50);
                 yield break;

@@ -28,8 +28,7 @@ public class MainPanel : UIBase
     public override void Init()
     {
         base.Init();
-        // The second GetComponent returns the same Text component.
-        CoinTxt = transform.Find("ImaCoin/TextCoin").GetComponent<Text>().GetComponent<Text>(); 
+        CoinTxt = transform.Find("ImaCoin/TextCoin").GetComponent<Text>();
         btnClothes = transform.Find("BtnClothes").GetComponent<UIButton>();
         btnClothes.OnBindEventDown(ButtonClick);
         btnStart = transform.Find("BtnStart").GetComponent<UIButton>();

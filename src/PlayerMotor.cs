@@ -483,11 +483,9 @@ public class PlayerMotor : MonoBehaviour
        
         if (!_isRope)
         {
-            float mGravity = Air.Gravity;
-            Vector3 vvv = new Vector3(0, mGravity, 0);
             // Subtracts a fixed amount per physics step, so the fall rate depends on the fixed
             // timestep, not on deltaTime.
-            mRig.velocity -= vvv;
+            mRig.velocity -= new Vector3(0, Air.Gravity, 0);
         }
         
 
@@ -1027,11 +1025,11 @@ public class PlayerMotor : MonoBehaviour
         PlayerAnim("Victory");
         Camera camera = CameraManger.Instance.pCamera;
         // Zooms the camera field of view to 30 over one second.
-        Tweener tweener = DOTween.To(() => camera.fieldOfView,
+        DOTween.To(() => camera.fieldOfView,
             x => camera.fieldOfView = x, 30, 1);
 
         // Turns to face the camera; scale is reset so a left mirror does not remain.
-        transform.localRotation= Quaternion.Euler(0, 90, 0); ;
+        transform.localRotation= Quaternion.Euler(0, 90, 0);
         transform.localScale=Vector3.one*1.5f;
         
         StartCoroutine(victory());
