@@ -79,15 +79,15 @@ public class GamePanel : UIBase
             Destroy(RankList[i].gameObject);
         }
         RankList.Clear();
-        RankItem mChangeitem = null;
+        RankItem mRankItem = null;
         GameObject item = null;
         for (int i = 0; i < 3; i++)
         {
             item = Instantiate(RankObj, RankObj.transform.parent);
             item.name = "Item" + i;
-            mChangeitem = item.transform.AddGetComponent<RankItem>();
-            mChangeitem.gameObject.SetActive(true);
-            RankList.Add(mChangeitem);
+            mRankItem = item.transform.AddGetComponent<RankItem>();
+            mRankItem.gameObject.SetActive(true);
+            RankList.Add(mRankItem);
             RankList[i].setID(i+1);
         }
     }
@@ -255,10 +255,9 @@ public class GamePanel : UIBase
             {
                 if (ZaltarioPlayerMangen.Instance.AIList[j].GetComponent<DisRecord>().Dis > ZaltarioPlayerMangen.Instance.AIList[j + 1].GetComponent<DisRecord>().Dis)
                 {
-                    GameObject Test;
-                    Test = ZaltarioPlayerMangen.Instance.AIList[j];
+                    GameObject temp = ZaltarioPlayerMangen.Instance.AIList[j];
                     ZaltarioPlayerMangen.Instance.AIList[j] = ZaltarioPlayerMangen.Instance.AIList[j + 1];
-                    ZaltarioPlayerMangen.Instance.AIList[j + 1] = Test;
+                    ZaltarioPlayerMangen.Instance.AIList[j + 1] = temp;
                 }
             }
         }
