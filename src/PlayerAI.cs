@@ -31,7 +31,7 @@ public class PlayerAI : MonoBehaviour {
     [Tooltip("滑梯速度")]
     public int HuaSpeed = 20;
     private int mSpeed;
-    private string AimName;
+    private string AnimName;
     private bool isRun = true;
     private AIstatus CurAIstatus = AIstatus.normal;
     // Use this for initialization
@@ -41,7 +41,7 @@ public class PlayerAI : MonoBehaviour {
 		mSpeed = Speed;
 		mJumpNum = JumpNum;
 		mJumpTimer = JumpTimer;
-		SetAim("Idle");
+		SetAnim("Idle");
 	}
 
     private void setStatus(AIstatus aiStatus)
@@ -53,10 +53,10 @@ public class PlayerAI : MonoBehaviour {
                 // whatever animation is playing.
                 if(JumpTime == 0)
                 {
-                    SetAim("Jump1");
+                    SetAnim("Jump1");
                 }else if(JumpTime == 1)
                 {
-                    SetAim("Jump2");
+                    SetAnim("Jump2");
                 }
                 JumpAI();
                 mSpeed = Speed;
@@ -94,10 +94,10 @@ public class PlayerAI : MonoBehaviour {
         }
     }
 
-    private void SetAim(string aimName)
+    private void SetAnim(string animName)
     {
-        AimName = aimName;
-        this.transform.GetComponent<Animator>().Play(AimName);
+        AnimName = animName;
+        this.transform.GetComponent<Animator>().Play(AnimName);
     }
 
     private void JumpAI()
@@ -169,7 +169,7 @@ public class PlayerAI : MonoBehaviour {
             JumpTime = 0;
             if (SehPlayerMangen.Instance.CanRun)
             {
-                SetAim("Run");
+                SetAnim("Run");
             }
             isJump = false;
             mJumpTimer = JumpTimer;
@@ -180,16 +180,16 @@ public class PlayerAI : MonoBehaviour {
             Dir = -Dir;
             if(CurAIstatus == AIstatus.jump)
             {
-                SetAim("DownLeft");
+                SetAnim("DownLeft");
                 DownAI(100);
             }
         }else if(other.tag == "ClimbUp")
         {
-            SetAim("RopeUpA");
+            SetAnim("RopeUpA");
             UpAI();
         }else if(other.tag == "ClimbDown")
         {
-            SetAim("RopeDown");
+            SetAnim("RopeDown");
             DownAI(climbDownNum);
         }else if(other.tag == "add")
         {
@@ -206,14 +206,14 @@ public class PlayerAI : MonoBehaviour {
             mJumpNum = JumpNum;
         }else if(other.tag == "TanHuang")
         {
-            SetAim("Jump1");
+            SetAnim("Jump1");
             SpringAI();
         }else if(other.tag == "Hua")
         {
-            SetAim("DownA1");
+            SetAnim("DownA1");
         } else if (other.tag == "Swing")
         {
-            SetAim("Swing");
+            SetAnim("Swing");
         }
     }
 
@@ -235,7 +235,7 @@ public class PlayerAI : MonoBehaviour {
         }
         else if (other.tag == "Hua")
         {
-            SetAim("DownB1");
+            SetAnim("DownB1");
         }
     }
 
@@ -246,7 +246,7 @@ public class PlayerAI : MonoBehaviour {
             // isRun makes the Run animation start only once, on the first frame CanRun is true.
             if (isRun)
             {
-                SetAim("Run");
+                SetAnim("Run");
                 isRun = false;
             }
             // Moves along local forward, scaled by Dir, so -1 runs the other way.
