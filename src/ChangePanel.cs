@@ -93,12 +93,11 @@ public class ChangePanel : UIBase
         
     }
     /// <summary>
-    /// Shows only the child model at index Roleid. It assumes RoleList has at least seven children,
-    /// one per RoleCoinNum entry.
+    /// Shows only the child model at index Roleid. It assumes RoleList has a child per character.
     /// </summary>
     public static void ChangeRole(int Roleid)
     {
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < ChangeData.RoleStatus.Count(); i++)
         {
             if (Roleid == i)
             {
@@ -116,7 +115,7 @@ public class ChangePanel : UIBase
         GameObject item = null;
         for (int i = 0; i < ChangeData.RoleStatus.Count(); i++)
         {
-            item = Instantiate(ChangeObj, ChangeObj.transform.parent.transform);
+            item = Instantiate(ChangeObj, ChangeObj.transform.parent);
             item.name = "Item" + i;
             mChangeitem = item.transform.AddGetComponent<ChangeItem>();
             mChangeitem.gameObject.SetActive(true);
