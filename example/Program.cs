@@ -33,14 +33,15 @@ while ((line = Console.ReadLine()) != null)
                 Console.WriteLine(EventSystem.current.Click(words[1]) ? "clicked " + words[1] : "no active object " + words[1]);
                 RunFrames(1);
                 break;
-            // A press is read in Update and acted on in the next frame's FixedUpdate: two frames.
+            // A press is read in Update and acted on in a later FixedUpdate. A physics step is
+            // longer than a frame, so the frames after the press must add up to one step.
             case "key":
                 EngineLoop.PressKey(Enum.Parse<KeyCode>(words[1], true));
-                RunFrames(2);
+                RunFrames(PressFrames());
                 break;
             case "mouse":
                 EngineLoop.PressMouse(0);
-                RunFrames(2);
+                RunFrames(PressFrames());
                 break;
             case "trigger":
                 EngineLoop.Contact(Find(words[1]), Find(words[2]), "OnTriggerEnter");
@@ -89,6 +90,8 @@ static void RunFrames(int count)
         EngineLoop.Frame(FrameTime);
     }
 }
+
+static int PressFrames() => 1 + (int)Math.Ceiling(Time.fixedDeltaTime / FrameTime);
 
 static GameObject Find(string name)
 {
